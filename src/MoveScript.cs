@@ -26,9 +26,9 @@ public class MoveScript : MonoBehaviour
     {
         joint = GetComponent<DistanceJoint2D>();
         linkedPart = joint.connectedBody.GetComponent<Head>();
-        // The joint lives on this same object, so this passes this head's own collider twice
-        // rather than the connected body's.
-        Physics2D.IgnoreCollision(GetComponent<Collider2D>(), joint.GetComponent<Collider2D>());
+        // Ignores the connected body's collider, so a shrinking head can close in on its link and
+        // merge into it.
+        Physics2D.IgnoreCollision(GetComponent<Collider2D>(), joint.connectedBody.GetComponent<Collider2D>());
     }
 
     // Use this for initialization

@@ -27,9 +27,9 @@ public class Thing : MonoBehaviour
 
     public Head GetRandomHead()
     {
-        // The integer Random.Range excludes its upper bound, so the last head is never picked;
-        // with a single head in the line this still returns line[0].
-        Head h = line[Random.Range(0, line.Count - 1)];
+        // The integer Random.Range excludes its upper bound, so line.Count lets any head of the
+        // line be picked, the last one included.
+        Head h = line[Random.Range(0, line.Count)];
         return h;
     }
 
