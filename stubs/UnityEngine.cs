@@ -261,7 +261,7 @@ namespace UnityEngine
             for (bool more = true; more;)
             {
                 more = false;
-                foreach (MonoBehaviour behaviour in Behaviours().Where(b => !b.started && Runs(b)))
+                foreach (MonoBehaviour behaviour in Live<MonoBehaviour>().Where(b => !b.started && Runs(b)))
                 {
                     behaviour.started = more = true;
                     Send(behaviour, "Start", null);
@@ -278,7 +278,7 @@ namespace UnityEngine
                     Step(due.owner, due.routine);
             }
             Call("LateUpdate");
-            foreach (Object obj in doomed.ToList())
+            foreach (Object obj in doomed)
                 Remove(obj);
             doomed.Clear();
             frameCount++;
@@ -313,14 +313,12 @@ namespace UnityEngine
         internal static IEnumerable<T> Live<T>() =>
             objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<T>()).ToList();
 
-        static IEnumerable<MonoBehaviour> Behaviours() => Live<MonoBehaviour>();
-
         internal static bool Runs(MonoBehaviour behaviour) =>
             !behaviour.destroyed && behaviour.enabled && behaviour.gameObject.activeInHierarchy;
 
         static void Call(string methodName)
         {
-            foreach (MonoBehaviour behaviour in Behaviours())
+            foreach (MonoBehaviour behaviour in Live<MonoBehaviour>())
                 if (behaviour.started && Runs(behaviour))
                     Send(behaviour, methodName, null);
         }

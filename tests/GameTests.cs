@@ -364,7 +364,8 @@ public class GameTests
     [Fact]
     public void RoundScoresTheBallsHalfUntilStopped()
     {
-        Ball ball = Scenes.Make("Ball", null, new Vector3(-1, 0, 0), typeof(Ball)).GetComponent<Ball>();
+        Ball ball = new GameObject("Ball").AddComponent<Ball>();
+        ball.transform.position = new Vector3(-1, 0, 0);
         Round round = new Round(ball);
         round.UpdateProgress();
         round.UpdateProgress();
