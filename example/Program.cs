@@ -62,13 +62,15 @@ public static class Program
         {
             Input.axes["Horizontal"] = Time.time < 2 ? 1 : -1;
             EngineHost.Frame();
-            Vector3 ball = scene.ball ? scene.ball.transform.position : Vector3.zero;
-            if (scene.ball && !targetHit && ball.y <= scene.target.transform.position.y)
+            if (!scene.ball)
+                break;
+            Vector3 ball = scene.ball.transform.position;
+            if (!targetHit && ball.y <= scene.target.transform.position.y)
             {
                 targetHit = true;
                 scene.target.SendMessage("OnCollisionEnter", new Collision(scene.ball));
             }
-            if (scene.ball && ball.y <= scene.floor.transform.position.y)
+            if (ball.y <= scene.floor.transform.position.y)
                 scene.floor.SendMessage("OnCollisionEnter", new Collision(scene.ball));
             if (target.material.color.ToString() != colour.ToString())
                 Console.WriteLine(Stamp() + "target colour " + (colour = target.material.color));
