@@ -118,7 +118,7 @@ public class Game : MonoBehaviour {
 			leftProgress.localScale = Vector3.MoveTowards(leftProgress.localScale ,leftScale, 0.01f);
 
 			Vector3 rightScale = new Vector3(rightScore, rightScore, 0)* 0.01f;
-			rightScale.z = leftProgress.transform.localScale.z;
+			rightScale.z = rightProgress.transform.localScale.z;
 			rightProgress.localScale = Vector3.MoveTowards(rightProgress.localScale, rightScale, 0.01f);
 
 			// The round ends when the drawn bar passes 1, not when the raw score does.

@@ -340,7 +340,7 @@ public class GameTests
         }
         Assert.Equal(0, line[2].GetComponent<LineRenderer>().positionCount);
         Assert.Equal(line.SelectMany(h => new[] { h.GetTopRightCorner(), h.GetDownRightCorner() })
-            .Concat(line.SelectMany(h => new[] { h.GetDownLeftCorner(), h.GetTopLeftCorner() })),
+            .Concat(Enumerable.Reverse(line).SelectMany(h => new[] { h.GetDownLeftCorner(), h.GetTopLeftCorner() })),
             thing.GetComponent<PolygonCollider2D>().GetPath(0));
         Near(line[0].transform.position - new Vector3(0, 0, 2), thing.headFirst.transform.position);
         Near(line[2].transform.position - new Vector3(0, 0, 2), thing.headLast.transform.position);
