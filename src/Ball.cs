@@ -17,7 +17,6 @@ public class Ball : MonoBehaviour {
 
 	void Update(){
 		sphere.transform.position = transform.position;
-		Vector3 v = new Vector3(rid.velocity.x, rid.velocity.y, 0);
 		sphere.AddRelativeTorque((new Vector3(rid.velocity.x, rid.velocity.y, 0))*19000);
 	}
 
