@@ -29,8 +29,7 @@ public class Thing : MonoBehaviour
     {
         // The integer Random.Range excludes its upper bound, so line.Count lets any head of the
         // line be picked, the last one included.
-        Head h = line[Random.Range(0, line.Count)];
-        return h;
+        return line[Random.Range(0, line.Count)];
     }
 
     // Use this for initialization
